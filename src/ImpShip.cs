@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class ImpShip : MonoBehaviour {
+	
+	public Animation animate;
+	
+	/// <summary>
+	/// Levels 0 to 4 each play one clip; any other level plays nothing.
+	/// </summary>
+	public void PlayImpLevel (int level){
+		if (level == 0){
+			animate.animation.Play("imp_zero");
+		}
+		else if (level == 1){
+			animate.animation.Play("imp_one");
+		}
+		else if (level == 2){
+			animate.animation.Play("imp_two");
+		}
+		else if (level == 3){
+			animate.animation.Play("imp_three");
+		}
+		else if (level == 4){
+			animate.animation.Play("imp_four");
+		}
+	}
+	
+}
