@@ -238,7 +238,7 @@ public class ShopManager : MonoBehaviour
 		else
 		{
 			sound.SetActive(true);			
-			if (PlayerPrefs.GetInt("sound") == 0)
+			if (PlayerPrefs.GetInt("music") == 0)
 			{
 				sound.audio.Play();
 			}
