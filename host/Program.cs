@@ -58,6 +58,7 @@ public static class Program
 		World.Reset(seed);
 		World.SceneLoader = name => { Scenes.Build(name); Console.WriteLine("scene " + name + " loaded"); };
 		World.LoadScene(scene);
+		World.Frame();
 	}
 
 	static float F(string s)
@@ -76,6 +77,7 @@ public static class Program
 		{
 			case "scene":
 				Application.LoadLevel(w[1]);
+				World.Frame();
 				World.Frame();
 				break;
 			case "wait":

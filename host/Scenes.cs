@@ -77,6 +77,11 @@ public static class Scenes
 		{
 			go.AddComponent<UILabel>();
 		}
+		// what the scripts only ever switch on starts hidden
+		foreach(string hidden in new string[] { "lockedsections", "prompt", "button", "exclamation", "daycountdisplay" })
+		{
+			go.activeSelf = go.activeSelf && !name.Contains(hidden);
+		}
 		return go;
 	}
 
