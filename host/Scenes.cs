@@ -226,7 +226,7 @@ public static class Scenes
 			plane.explosion = explosion;
 		});
 		tut.rightdeathplane.activeSelf = false;
-		tut.poopturtle = Root("poopturtle", new Vector3(10, -20, 0));
+		tut.poopturtle = Root("poopturtle", new Vector3(20, 10, 0));
 		Body(tut.poopturtle, 1, true);
 		Circle(tut.poopturtle, 0.5f, false);
 		tut.poopturtle.AddComponent<Animation>();
