@@ -1847,6 +1847,8 @@ public class Manager : MonoBehaviour{
             StartCoroutine(HatInOut());
             princessunlock = "2";
             princessselect = "1";
+
+            StartCoroutine(PrincessEndRound());
         }
     }
 
@@ -2217,7 +2219,7 @@ public class Manager : MonoBehaviour{
 
         yield return new WaitForSeconds(0.25f);
         StartCoroutine(RoundStats(1));
-        ShopInOut();
+        StartCoroutine(ShopInOut());
 
         totalheight += turtleheight;
         if(totalheight >= heightnext && heightnext != 0){
