@@ -15,7 +15,7 @@ public static class Scenes
 		{ "backgrounds", 4 }, { "skys", 6 }, { "forests", 6 }, { "grasses", 6 }, { "allhats", 35 },
 		{ "hats", 35 }, { "hatchecks", 35 }, { "questionbuttons", 35 }, { "questionpanels", 9 },
 		{ "lockedsections", 5 }, { "multiplierlabels", 3 }, { "badsphonefour", 7 }, { "badsphonefive", 7 },
-		{ "badspad", 7 }, { "selectedhats", 0 },
+		{ "badspad", 7 },
 	};
 
 	static GameObject cam;
@@ -90,11 +90,6 @@ public static class Scenes
 		GameObject go = new GameObject(name);
 		go.transform.position = position;
 		return go;
-	}
-
-	static T With<T>(GameObject go) where T : Component, new()
-	{
-		return go.AddComponent<T>();
 	}
 
 	static Collider2D Circle(GameObject go, float radius, bool trigger)
