@@ -163,6 +163,11 @@ public static class Scenes
 
 	static GameObject Ground(int layer)
 	{
+		// the project's layer matrix: dead turtles (11) fall through turtles and ground to the recycle
+		foreach(int living in new int[] { 8, 9, 12, 14, 17 })
+		{
+			Physics2D.IgnoreLayerCollision(11, living);
+		}
 		GameObject ground = Root("ground", new Vector3(0, -49.5f, 0));
 		ground.layer = layer;
 		Circle(ground, 50, false);

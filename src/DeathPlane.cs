@@ -197,6 +197,8 @@ public class DeathPlane : MonoBehaviour
 				c.rigidbody2D.isKinematic = false;
 				Turtle turtle = c.GetComponent<Turtle>();
 				turtle.face.GetComponent<SpriteRenderer>().sprite = turtle.deadface;
+				//cut from the turtle below, so it is not counted again
+				turtle.connectdown = null;
 				
 				//each turtle killed is counted
 				manage.ChangeCasualtiesCount(1);

@@ -30,6 +30,8 @@ public class SoundManager : MonoBehaviour
 	//plays background music
 	public void PlayBackgroundMusic(int which)
 	{
+		//a manager's Awake can call this before Start has read the setting
+		music = PlayerPrefs.GetInt("music");
 		if(music == 0)
 		{
 			if(which == 0)

@@ -204,7 +204,18 @@ public class BasicTests
 		Assert.Equal(4, System.Math.Abs(plane.transform.position.x), 2);
 		World.Run(6);
 		Assert.False(plane.gameObject.activeSelf);
-		Assert.True(Layer(11).Count >= 2);
+		// each turtle dead is counted once, and the tower climbs again after the blast
+		int dead = 0;
+		foreach(GameObject go in World.Objects)
+		{
+			dead += go.layer == 11 && go.GetComponent<Turtle>() != null ? 1 : 0;
+		}
+		Assert.True(dead >= 2);
+		FieldInfo casualties = typeof(Manager).GetField("casualtiescount", BindingFlags.Instance | BindingFlags.NonPublic);
+		Assert.Equal(dead, (int)casualties.GetValue(manage));
+		float height = manage.turtleheight;
+		Taps(1);
+		Assert.True(manage.turtleheight > height);
 		Assert.Contains(Play.Label("deathdisplay").Substring(Play.Label("deathdisplay").IndexOf(' ')), new[] { " was eviscerated", " was obliterated", " is no more", " was roasted", " was posterized" });
 
 		Taps(2);

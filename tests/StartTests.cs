@@ -208,5 +208,13 @@ public class StartTests
 
 		Play.Start("Shop", ("music", 1));
 		Assert.False(Find("sound").audio.isPlaying);
+
+		// Basic's Awake asks for music before its sound object has read the setting
+		Play.Start("Basic", ("turtlecount", 5), ("music", 1));
+		sound = (SoundManager)Object.FindObjectOfType(typeof(SoundManager));
+		Assert.False(sound.audio.isPlaying);
+		Assert.True(Find("offmusic").activeSelf);
+		Program.Click("OnMusicClick");
+		Assert.True(sound.audio.isPlaying);
 	}
 }

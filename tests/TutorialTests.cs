@@ -123,9 +123,9 @@ public class TutorialTests
 	{
 		Begin();
 		float most = 0;
-		for(int i = 0; i < 45; i++)
+		for(int i = 0; i < 32; i++)
 		{
-			Climb(1, 0.7f);
+			Climb(1, 1.0f);
 			most = System.Math.Max(most, Height());
 		}
 		Assert.False(tut.rightdeathplane.activeSelf);
@@ -140,6 +140,10 @@ public class TutorialTests
 			}
 		}
 		Assert.True(dead > 1);
+		// the dead fall through the tower, and the next turtle joins it
+		float after = Height();
+		Climb(1, 1.0f);
+		Assert.True(Height() > after);
 	}
 
 	[Fact]

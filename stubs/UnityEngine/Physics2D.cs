@@ -1,6 +1,6 @@
 // Stand-in for Unity 4's 2D physics: bodies that fall, circle colliders that touch, triggers,
-// contacts resolved by pushing the moving body out, the pointer raycast and the overlap query.
-// No rotation, no layer matrix; see shared/STANDIN.md.
+// contacts resolved by pushing the moving body out, the layer collision matrix, the pointer raycast
+// and the overlap query. No rotation.
 using System;
 using System.Collections.Generic;
 
@@ -64,6 +64,14 @@ namespace UnityEngine
 	{
 		internal static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 		static readonly Vector2 gravity = new Vector2(0, -9.81f);
+		// the project's layer collision matrix: a pair set here neither collides nor triggers
+		static readonly bool[,] ignored = new bool[32, 32];
+
+		public static void IgnoreLayerCollision(int layer1, int layer2)
+		{
+			ignored[layer1, layer2] = true;
+			ignored[layer2, layer1] = true;
+		}
 
 		// the nearest body on the collider's object or its parents
 		internal static Rigidbody2D Body(Collider2D c)
@@ -135,7 +143,7 @@ namespace UnityEngine
 				{
 					Collider2D a = colliders[i], b = colliders[j];
 					Rigidbody2D ba = bodies[i], bb = bodies[j];
-					if(ba == bb)
+					if(ba == bb || ignored[a.gameObject.layer, b.gameObject.layer])
 					{
 						continue;
 					}
