@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 
@@ -127,11 +128,26 @@ public static class Program
 		World.Release();
 	}
 
-	// a UI button: calls the public method on each script of the scene that has it
+	// a UI button: calls the public method on each script of the scene that has it; where a button
+	// object sends it, only while one is shown and enabled
 	public static void Click(string method)
 	{
+		List<UIButtonMessage> senders = new List<UIButtonMessage>();
+		foreach(GameObject go in World.Objects)
+		{
+			UIButtonMessage sender = go.GetComponent<UIButtonMessage>();
+			if(sender != null && sender.functionName == method)
+			{
+				senders.Add(sender);
+			}
+		}
+		if(senders.Count > 0 && !senders.Exists(s => s.gameObject.activeInHierarchy && (s.GetComponent<UIButton>() == null || s.GetComponent<UIButton>().isEnabled)))
+		{
+			Console.WriteLine("? the button for " + method + " is hidden or disabled");
+			return;
+		}
 		bool found = false;
-		foreach(GameObject go in new System.Collections.Generic.List<GameObject>(World.Objects))
+		foreach(GameObject go in new List<GameObject>(World.Objects))
 		{
 			foreach(MonoBehaviour script in go.GetComponents<MonoBehaviour>())
 			{

@@ -47,6 +47,24 @@ public static class Scenes
 		{
 			ShopManager shop = cam.AddComponent<ShopManager>();
 			shop.sound = Sound(false);
+			// each lockable section holds its controls, so hiding the section hides them all
+			foreach(string section in new string[] { "Prune", "Egg", "Turkey", "Mushroom", "Ship" })
+			{
+				string lower = section.ToLower();
+				GameObject parent = Blank(lower + "section");
+				typeof(ShopManager).GetField(lower + "section").SetValue(shop, parent);
+				foreach(string part in new string[] { "levellabel", "nextlabel", "slider", "buy" })
+				{
+					FieldInfo f = typeof(ShopManager).GetField(lower + part);
+					object made = Make(f.FieldType, f.Name);
+					(made as GameObject ?? ((Component)made).gameObject).transform.parent = parent.transform;
+					f.SetValue(shop, made);
+				}
+				Sends(lower + "upgrade", "OnUpgrade" + section + "Click").transform.parent = parent.transform;
+				Sends(lower + "question", "On" + section + "QuestionClick").transform.parent = parent.transform;
+			}
+			shop.boardlabel = (UILabel)Make(typeof(UILabel), "boardlabel");
+			shop.boardlabel.text = "New Hat Unlocked!";
 			script = shop;
 		}
 		else if(name == "Hats")
@@ -54,9 +72,19 @@ public static class Scenes
 			HatsManager hats = cam.AddComponent<HatsManager>();
 			hats.sound = Sound(true);
 			hats.hats = new GameObject[35];
+			// the hat handlers, in the order of the hats they choose
+			List<string> handlers = new List<string>();
+			foreach(MethodInfo m in typeof(HatsManager).GetMethods())
+			{
+				if(m.Name.Contains("Hat") && m.Name.EndsWith("Click") && !m.Name.Contains("Question") && !m.Name.Contains("Leave"))
+				{
+					handlers.Add(m.Name);
+				}
+			}
+			handlers.Sort((a, b) => typeof(HatsManager).GetMethod(a).MetadataToken.CompareTo(typeof(HatsManager).GetMethod(b).MetadataToken));
 			for(int i = 0; i < 35; i++)
 			{
-				hats.hats[i] = Blank("hats" + i);
+				hats.hats[i] = Sends("hats" + i, handlers[i]);
 				hats.hats[i].AddComponent<UIButton>();
 			}
 			script = hats;
@@ -82,6 +110,14 @@ public static class Scenes
 		{
 			go.activeSelf = go.activeSelf && !name.Contains(hidden);
 		}
+		return go;
+	}
+
+	// a blank button that sends its handler when pressed
+	static GameObject Sends(string name, string handler)
+	{
+		GameObject go = Blank(name);
+		go.AddComponent<UIButtonMessage>().functionName = handler;
 		return go;
 	}
 
@@ -231,7 +267,7 @@ public static class Scenes
 		Circle(tut.poopturtle, 0.5f, false);
 		tut.poopturtle.AddComponent<Animation>();
 		tut.poopturtle.AddComponent<TutorialPoopTurtle>();
-		foreach(float y in new float[] { 12, 17, 24 })
+		foreach(float y in new float[] { 15, 17, 24 })
 		{
 			Trigger<TutorialCoin>()(Root("coin", new Vector3(0, y, 0)));
 		}
@@ -276,7 +312,10 @@ public static class Scenes
 		manage.pauseblock = Blank("pauseblock");
 		manage.pauseblock.layer = 16;
 		Body(manage.pauseblock, 0, true);
-		Circle(manage.pauseblock, 0.4f, false);
+		Circle(manage.pauseblock, 0.4f, true);
+		manage.doneshopbutton = Sends("doneshopbutton", "OnShopClick");
+		manage.donenextbutton = Sends("donenextbutton", "OnNextClick");
+		manage.donestorybutton = Sends("donestorybutton", "OnStoryClick");
 		string names = Path.Combine(AppContext.BaseDirectory, "turtlenames.txt");
 		manage.textfile = new TextAsset(File.ReadAllText(names));
 		manage.whitenametext = Root("whitenametext", Vector3.zero);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections;
 
 /// <summary>
 /// The first scene: prepares the saved hat records, signs in to Game Center and starts play.

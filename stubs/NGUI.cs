@@ -1,4 +1,4 @@
-// Stand-in for the NGUI add-on: labels, sliders and buttons as plain holders, and the four
+// Stand-in for the NGUI add-on: labels, sliders, buttons and button messages as plain holders, and the four
 // tweens, each easing its value over the duration in unscaled time.
 using UnityEngine;
 
@@ -16,6 +16,12 @@ public class UISlider : MonoBehaviour
 public class UIButton : MonoBehaviour
 {
 	public bool isEnabled = true;
+}
+
+// names the handler that a press on its object sends
+public class UIButtonMessage : MonoBehaviour
+{
+	public string functionName;
 }
 
 public static class TweenScale

@@ -68,8 +68,9 @@ public class BasicTests
 	public void TapsDropNamedTurtlesThatStack()
 	{
 		Day(("turtlecount", 30));
-		Program.Tap(630, 600);
-		Assert.Equal(2.25f, manage.created.transform.position.x, 2);
+		Program.Tap(0, 600);
+		World.Run(0.1f);
+		Assert.Equal(-2.25f, manage.created.transform.position.x, 2);
 		Assert.Equal("29", Play.Label("turtledisplay"));
 		Assert.NotEqual("", manage.created.GetComponent<Turtle>().turtlename);
 		World.Run(2);
@@ -93,6 +94,8 @@ public class BasicTests
 	public void DayEndsAndSaves()
 	{
 		Day(("turtlecount", 3), ("goldcount", 100), ("daycount", 1));
+		// the done buttons show only when the day ends
+		Program.Click("OnShopClick");
 		Taps(3);
 		World.Run(8);
 		Assert.Equal("Day 2", Play.Label("donedaylabel"));

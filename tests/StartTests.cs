@@ -120,11 +120,17 @@ public class StartTests
 		Assert.Equal(1, PlayerPrefs.GetInt("shiplevel"));
 		Assert.NotNull(Object.FindObjectOfType(typeof(SoundManager)));
 
-		Play.Start("Shop", ("princesslevel", 1));
+		Play.Start("Shop", ("princesslevel", 1), ("goldcount", 2000));
 		Assert.True(Find("prunesection").activeSelf);
 		Assert.False(Find("eggsection").activeSelf);
 		Assert.True(Find("lockedsections3").activeSelf);
 		Assert.False(Find("lockedsections4").activeSelf);
+		// a hidden section's upgrade can't be pressed
+		Program.Click("OnUpgradeEggClick");
+		Program.Click("OnLeaveShopClick");
+		World.Run(1);
+		Assert.Equal(2000, PlayerPrefs.GetInt("goldcount"));
+		Assert.Equal(0, PlayerPrefs.GetInt("egglevel"));
 		Assert.Empty(World.Errors);
 	}
 
@@ -165,6 +171,7 @@ public class StartTests
 		Assert.False(Find("hats2").GetComponent<UIButton>().isEnabled);
 		Program.Click("OnTurtleHatOneClick");
 		Program.Click("OnTurtleHatZeroClick");
+		Program.Click("OnTurtleHatTwoClick");
 		Assert.True(Find("hatchecks1").activeSelf);
 		Assert.False(Find("hatchecks0").activeSelf);
 		Program.Click("OnTurtleQuestionTwoClick");

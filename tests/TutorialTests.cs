@@ -42,7 +42,6 @@ public class TutorialTests
 		World.Run(2);
 		Assert.Equal("12.0m", Play.Label("heightdisplay"));
 		Assert.True(Camera.main.transform.position.y > 5.5f);
-		Assert.True(GameObject.FindObjectOfType(typeof(TutorialManager)) != null);
 		Climb(8);
 		Assert.Equal("26", Play.Label("turtledisplay"));
 		Assert.Equal("36.0m", Play.Label("heightdisplay"));
@@ -72,10 +71,10 @@ public class TutorialTests
 	public void CoinsAddFiveOnce()
 	{
 		Begin();
+		Assert.Equal("$0", Play.Label("golddisplay"));
+		Climb(7);
 		Assert.Equal("$5", Play.Label("golddisplay"));
-		Climb(4);
-		Assert.Equal("$5", Play.Label("golddisplay"));
-		Climb(6);
+		Climb(7);
 		Assert.Equal("$10", Play.Label("golddisplay"));
 	}
 

@@ -1,6 +1,5 @@
 // Stand-in for the Unity 4 engine's objects: Object, GameObject, Component, Behaviour,
-// MonoBehaviour and Transform. Only what the scripts in src/ and the host call; see
-// shared/STANDIN.md. Nothing is drawn.
+// MonoBehaviour and Transform. Only what the scripts in src/ and the host call. Nothing is drawn.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -104,11 +103,6 @@ namespace UnityEngine
 			transform.gameObject = this;
 			components.Add(transform);
 			World.objects.Add(this);
-		}
-
-		internal GameObject(string name, bool scene)
-		{
-			this.name = name;
 		}
 
 		public GameObject gameObject { get { return this; } }

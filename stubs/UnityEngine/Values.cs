@@ -1,7 +1,6 @@
 // Stand-in for Unity 4's value types and static services: vectors, colours, the camera, time,
 // screen, pointer input, random numbers, PlayerPrefs (kept in a key=value file), scene loading,
-// and the plain holders (animation, audio, sprites, text). Nothing is drawn or heard; see
-// shared/STANDIN.md.
+// and the plain holders (animation, audio, sprites, text). Nothing is drawn or heard.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

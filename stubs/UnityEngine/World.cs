@@ -1,7 +1,7 @@
 // Stand-in for the Unity 4 engine's player loop: the one shared world of scene objects, the
 // frame loop (starts, fixed steps with physics, updates, tweens, coroutines, end of frame),
 // messages by reflection, coroutines, the pointer and scene loading. This is the stand-in's own
-// entry for the host; see shared/STANDIN.md.
+// entry for the host.
 using System;
 using System.Collections;
 using System.Collections.Generic;
