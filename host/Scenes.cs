@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -73,18 +74,11 @@ public static class Scenes
 			hats.sound = Sound(true);
 			hats.hats = new GameObject[35];
 			// the hat handlers, in the order of the hats they choose
-			List<string> handlers = new List<string>();
-			foreach(MethodInfo m in typeof(HatsManager).GetMethods())
-			{
-				if(m.Name.Contains("Hat") && m.Name.EndsWith("Click") && !m.Name.Contains("Question") && !m.Name.Contains("Leave"))
-				{
-					handlers.Add(m.Name);
-				}
-			}
-			handlers.Sort((a, b) => typeof(HatsManager).GetMethod(a).MetadataToken.CompareTo(typeof(HatsManager).GetMethod(b).MetadataToken));
+			List<MethodInfo> handlers = typeof(HatsManager).GetMethods().Where(m => m.Name.Contains("Hat") && m.Name.EndsWith("Click")
+				&& !m.Name.Contains("Question") && !m.Name.Contains("Leave")).OrderBy(m => m.MetadataToken).ToList();
 			for(int i = 0; i < 35; i++)
 			{
-				hats.hats[i] = Sends("hats" + i, handlers[i]);
+				hats.hats[i] = Sends("hats" + i, handlers[i].Name);
 				hats.hats[i].AddComponent<UIButton>();
 			}
 			script = hats;

@@ -1,5 +1,5 @@
-// Stand-in for the NGUI add-on: labels, sliders, buttons and button messages as plain holders, and the four
-// tweens, each easing its value over the duration in unscaled time.
+// Stand-in for the NGUI add-on: labels, sliders, buttons and button messages as plain holders,
+// and the four tweens, each easing its value over the duration in unscaled time.
 using UnityEngine;
 
 public class UILabel : MonoBehaviour
