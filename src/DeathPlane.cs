@@ -83,7 +83,7 @@ public class DeathPlane : MonoBehaviour
 			return;
 		}
 		
-		if(hit.collider != null && hit.rigidbody.isKinematic == false)
+		if(hit.collider != null && hit.rigidbody.isKinematic == false && hit.rigidbody == rigidbody2D)
 		{
 			dragged = true;
 			audio.Stop();

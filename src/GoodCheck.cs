@@ -1,12 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// Clears manage.good while a collider on layer 10 or 18 overlaps this trigger and sets it again on
-/// exit, so two such overlaps that end separately turn it back to true after the first one leaves.
+/// Clears manage.good while a collider on layer 10 or 18 overlaps this trigger and sets it again
+/// when the last such overlap leaves.
 /// </summary>
 public class GoodCheck : MonoBehaviour {
 	
 	private Manager manage;
+	//how many colliders on layer 10 or 18 overlap the trigger
+	private int overlaps;
 	
 	void Start () {
 		manage = Camera.main.gameObject.GetComponent<Manager>();	
@@ -16,6 +18,7 @@ public class GoodCheck : MonoBehaviour {
 		GameObject coll = collider.gameObject;
 
 		if (coll.layer == 10 || coll.layer == 18) {
+			overlaps++;
 			manage.good = false;	
 		}
 	}
@@ -24,7 +27,10 @@ public class GoodCheck : MonoBehaviour {
         GameObject coll = collider.gameObject;
 
         if (coll.layer == 10 || coll.layer == 18) {
-            manage.good = true;
+            overlaps--;
+            if (overlaps == 0) {
+                manage.good = true;
+            }
         }
 	}
 }

@@ -1966,7 +1966,7 @@ public class Manager : MonoBehaviour{
 
             StartCoroutine(EndTurkeyCorners());
         }else{
-            StartCoroutine(SetBigTurtles());
+            StartCoroutine("SetBigTurtles");
         }
     }
 
@@ -2027,7 +2027,7 @@ public class Manager : MonoBehaviour{
 
             StartCoroutine(EndRainbowCorners());
         }else{
-            StartCoroutine(SetInfiniteTurtles());
+            StartCoroutine("SetInfiniteTurtles");
         }
     }
 

@@ -112,7 +112,7 @@ public class Turtle : MonoBehaviour
 				connectup = other;
 			}
 		}
-		else if(tower == false && other.layer == 9 || other.layer == 12)
+		else if(tower == false && (other.layer == 9 || other.layer == 12))
 		{
 			tower = true;
 			

@@ -87,7 +87,35 @@ public class BasicTests
 		manage.pauseblock.transform.localPosition = new Vector3(0, 0, 5);
 		Program.Tap(320, 480);
 		Assert.Equal("17", Play.Label("turtledisplay"));
+
+		// a turtle that has joined is not joined again by a stacked big turtle it touches
+		Program.Tap(320, 600);
+		Turtle dropped = manage.created.GetComponent<Turtle>();
+		for(int i = 0; i < 120 && dropped.connectdown == null; i++)
+		{
+			World.Frame();
+		}
+		GameObject below = dropped.connectdown;
+		GameObject big = new GameObject("big");
+		big.layer = 12;
+		big.AddComponent<Collider2D>().radius = 0.5f;
+		big.transform.position = dropped.transform.position + new Vector3(0.9f, 0, 0);
+		World.Run(0.5f);
+		Assert.Same(below, dropped.connectdown);
 		Assert.Empty(World.Errors);
+
+		// no pickup lane is laid while either of two hazard lanes still covers the portal
+		Day(("turtlecount", 30));
+		Vector3 portal = manage.goodportal.transform.position;
+		GameObject first = (GameObject)Object.Instantiate(manage.wingedbombs1x[0], portal, Quaternion.identity);
+		GameObject second = (GameObject)Object.Instantiate(manage.wingedbombs1x[1], portal + new Vector3(0.5f, 0, 0), Quaternion.identity);
+		World.Run(0.1f);
+		first.transform.position += new Vector3(0, -3, 0);
+		World.Run(0.1f);
+		Assert.False(manage.good);
+		second.transform.position += new Vector3(0, -3, 0);
+		World.Run(0.1f);
+		Assert.True(manage.good);
 	}
 
 	[Fact]
@@ -165,6 +193,13 @@ public class BasicTests
 		Assert.Equal(14, manage.created.layer);
 		Assert.Equal(1.25f, manage.created.transform.position.x, 2);
 		Assert.Equal(1.75f, manage.created.transform.localScale.x, 2);
+		// a second turkey past the first tick adds to the one countdown
+		World.Run(1.3f);
+		Program.Tap(320, 600);
+		Pickup(manage.turkeys[1]);
+		World.Run(1.3f);
+		Program.Tap(320, 600);
+		Assert.Equal(14, manage.created.layer);
 		World.Run(3);
 		Taps(1);
 		Assert.Equal(8, Layer(8).Count + 8);
@@ -224,10 +259,20 @@ public class BasicTests
 		Taps(2);
 		spawn.Invoke(manage, null);
 		plane = (DeathPlane)Object.FindObjectOfType(typeof(DeathPlane));
-		World.Run(0.5f);
+		World.Run(1);
+		// a second plane is not caught by the swipe of the first
+		spawn.Invoke(manage, null);
+		DeathPlane other = null;
+		foreach(GameObject go in World.Objects)
+		{
+			other = go.activeSelf && go.GetComponent<DeathPlane>() != null ? go.GetComponent<DeathPlane>() : other;
+		}
 		Vector3 p = plane.transform.position - Camera.main.transform.position;
 		float x = (p.x / (10 * 640f / 960f) + 0.5f) * 640, y = (p.y / 10 + 0.5f) * 960;
 		Program.Drag(x, y, x + 50, y, 0.2f);
+		Assert.Equal("plane_spin", plane.animation.lastplayed);
+		Assert.NotSame(plane, other);
+		Assert.True(other.flames.activeSelf);
 		World.Run(4);
 		Assert.False(plane.gameObject.activeSelf);
 		Assert.Empty(World.Errors);
