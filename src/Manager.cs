@@ -1060,7 +1060,7 @@ public class Manager : MonoBehaviour{
         // Pool slots are handed out in order and are never returned here. Once tpindex runs past
         // the array, each call creates a fresh, unpooled instance instead.
         tpindex++;
-        if(tpindex < turtlepool.Length){
+        if(tpindex <= turtlepool.Length){
             turtlepool[tpindex - 1].SetActive(true);
             return turtlepool[tpindex - 1];
         }else{ return (GameObject)GameObject.Instantiate(green, new Vector3(10f, 10f, 1f), Quaternion.identity); }
@@ -2740,9 +2740,9 @@ public class Manager : MonoBehaviour{
     public void OnQuitClick(){
         sound.GetComponent<SoundManager>().PlayButton();
         Time.timeScale = 1.0f;
-        // The banner exists only when ads are not removed, and it is shown only at day's end. The
-        // flag guards both cases.
-        if(basicbanneron){
+        // The banner exists whenever ads are not removed, shown at day's end or not, so it is
+        // destroyed on leaving.
+        if(!removeads){
             iAdBannerController.instance.DestroyBanner(basicbanner.id);
         }
 
@@ -2751,7 +2751,7 @@ public class Manager : MonoBehaviour{
 
     public void OnShopClick(){
         sound.GetComponent<SoundManager>().PlayButton();
-        if(basicbanneron){
+        if(!removeads){
             iAdBannerController.instance.DestroyBanner(basicbanner.id);
         }
 
@@ -2760,7 +2760,7 @@ public class Manager : MonoBehaviour{
 
     public void OnNextClick(){
         sound.GetComponent<SoundManager>().PlayButton();
-        if(basicbanneron){
+        if(!removeads){
             iAdBannerController.instance.DestroyBanner(basicbanner.id);
         }
 

@@ -1754,7 +1754,7 @@ public class ShopManager : MonoBehaviour
 		sound.GetComponent<SoundManager>().PlayButton();
 		
 		//save lowest upgrade price for green exclaim button
-		int cheap = 0;
+		int cheap = int.MaxValue;
 		
 		if (turtlelevel < turtlemax)
 		{
@@ -1767,21 +1767,21 @@ public class ShopManager : MonoBehaviour
 				cheap = goldupgradeprices[goldlevel];
 			}
 		}
-		if (prunelevel < prunemax)
+		if (princesslevel > 0 && prunelevel < prunemax)
 		{
 			if (pruneupgradeprices[prunelevel] < cheap)
 			{
 				cheap = pruneupgradeprices[prunelevel];
 			}
 		}
-		if (egglevel < eggmax)
+		if (princesslevel > 1 && egglevel < eggmax)
 		{
 			if (eggupgradeprices[egglevel] < cheap)
 			{
 				cheap = eggupgradeprices[egglevel];
 			}
 		}
-		if (turkeylevel < turkeymax)
+		if (princesslevel > 2 && turkeylevel < turkeymax)
 		{
 			if (turkeyupgradeprices[turkeylevel] < cheap)
 			{
@@ -1803,7 +1803,7 @@ public class ShopManager : MonoBehaviour
 			}
 		}
 		
-		if (princesslevel > 4)
+		if (princesslevel > 3)
 		{
 			if (mushroomlevel < mushroommax)
 			{
@@ -1812,7 +1812,7 @@ public class ShopManager : MonoBehaviour
 					cheap = mushroomupgradeprices[mushroomlevel];
 				}
 			}
-			if (shiplevel < shipmax)
+			if (princesslevel > 4 && shiplevel < shipmax)
 			{
 				if (shipupgradeprices[shiplevel] < cheap)
 				{
@@ -1821,6 +1821,11 @@ public class ShopManager : MonoBehaviour
 			}
 		}
 		
+		//nothing left to buy saves 0, which keeps the exclaim off
+		if (cheap == int.MaxValue)
+		{
+			cheap = 0;
+		}
 		PlayerPrefs.SetInt("cheapest", cheap);
 		
 		//save gold count

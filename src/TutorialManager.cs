@@ -560,7 +560,7 @@ public class TutorialManager : MonoBehaviour
 
 		yield return new WaitForSeconds(4.0f);
 
-		TweenColor.Begin(tutorialcount, .25f, new Color32(1, 1, 1, 0));
+		TweenColor.Begin(tutorialcount, .25f, new Color32(255, 255, 255, 0));
 
 		TweenPosition.Begin(startbackground, .375f, new Vector3(0, 0, 0));
 
