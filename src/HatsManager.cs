@@ -766,8 +766,7 @@ public class HatsManager : MonoBehaviour {
 		// already seen next time.
 		for (int i = 0; i < hatunlock.Length; i++){
 			if (hatunlock[i] == '2'){
-				string newstring = hatunlock.Substring(0,i)+"1"+hatunlock.Substring(i+1);
-				hatunlock = newstring;	
+				hatunlock = hatunlock.Substring(0,i)+"1"+hatunlock.Substring(i+1);
 			}
 		}
 		

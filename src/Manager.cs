@@ -1130,8 +1130,7 @@ public class Manager : MonoBehaviour{
         if(bigturtles){
             created.layer = 14;
             Vector3 ts = created.transform.localScale;
-            Vector3 nts = new Vector3(ts.x * 1.75f, ts.y * 1.75f, ts.z);
-            created.transform.localScale = nts;
+            created.transform.localScale = new Vector3(ts.x * 1.75f, ts.y * 1.75f, ts.z);
         }
 
         // While the egg power-up runs, dropping costs no turtle. ChangeTurtleCount(0) still runs
@@ -1475,11 +1474,10 @@ public class Manager : MonoBehaviour{
             Quaternion down = Quaternion.identity;
             down.eulerAngles = new Vector3(0f, 0f, 180f);
 
-            GameObject t = (GameObject)GameObject.Instantiate(green, new Vector3(0f, 10f, 0f), Quaternion.identity);
-            GameObject o = (GameObject)GameObject.Instantiate(green, new Vector3(0f, 12f, 0f), down);
+            GameObject.Instantiate(green, new Vector3(0f, 10f, 0f), Quaternion.identity);
+            GameObject.Instantiate(green, new Vector3(0f, 12f, 0f), down);
             created = (GameObject)GameObject.Instantiate(green, new Vector3(0f, 14f, 0f), Quaternion.identity);
-            string tempname = GenerateName();
-            created.GetComponent<Turtle>().turtlename = tempname;
+            created.GetComponent<Turtle>().turtlename = GenerateName();
 
             yield return new WaitForSeconds(1.5f);
 
@@ -1705,10 +1703,8 @@ public class Manager : MonoBehaviour{
             // Marks the hat at casualtyindex as unlocked ('2') and selected ('1') inside this
             // group's slice, leaving the rest of the slice unchanged. After the last tier, next
             // becomes 0, and the "!= 0" test stops further unlocks.
-            string temp = casualtyunlock.Substring(0, casualtyindex) + "2" + casualtyunlock.Substring(casualtyindex + 1);
-            casualtyunlock = temp;
-            string temper = casualtyselect.Substring(0, casualtyindex) + "1" + casualtyselect.Substring(casualtyindex + 1);
-            casualtyselect = temper;
+            casualtyunlock = casualtyunlock.Substring(0, casualtyindex) + "2" + casualtyunlock.Substring(casualtyindex + 1);
+            casualtyselect = casualtyselect.Substring(0, casualtyindex) + "1" + casualtyselect.Substring(casualtyindex + 1);
             casualtyindex++;
             if(casualtyindex <= casualtymax - 1){
                 casualtynext = casualtyhatprices[casualtyindex];
@@ -1753,10 +1749,8 @@ public class Manager : MonoBehaviour{
         totalturtles++;
         if(totalturtles >= turtlenext && turtlenext != 0){
             StartCoroutine(HatInOut());
-            string temp = turtleunlock.Substring(0, turtleindex) + "2" + turtleunlock.Substring(turtleindex + 1);
-            turtleunlock = temp;
-            string temper = turtleselect.Substring(0, turtleindex) + "1" + turtleselect.Substring(turtleindex + 1);
-            turtleselect = temper;
+            turtleunlock = turtleunlock.Substring(0, turtleindex) + "2" + turtleunlock.Substring(turtleindex + 1);
+            turtleselect = turtleselect.Substring(0, turtleindex) + "1" + turtleselect.Substring(turtleindex + 1);
             turtleindex++;
             if(turtleindex <= turtlemax - 1){
                 turtlenext = turtlehatprices[turtleindex];
@@ -1935,10 +1929,8 @@ public class Manager : MonoBehaviour{
         totalturkeys++;
         if(totalturkeys >= turkeynext && turkeynext != 0){
             StartCoroutine(HatInOut());
-            string temp = turkeyunlock.Substring(0, turkeyindex) + "2" + turkeyunlock.Substring(turkeyindex + 1);
-            turkeyunlock = temp;
-            string temper = turkeyselect.Substring(0, turkeyindex) + "1" + turkeyselect.Substring(turkeyindex + 1);
-            turkeyselect = temper;
+            turkeyunlock = turkeyunlock.Substring(0, turkeyindex) + "2" + turkeyunlock.Substring(turkeyindex + 1);
+            turkeyselect = turkeyselect.Substring(0, turkeyindex) + "1" + turkeyselect.Substring(turkeyindex + 1);
             turkeyindex++;
             if(turkeyindex <= turkeymax - 1){
                 turkeynext = turkeyhatprices[turkeyindex];
@@ -1999,10 +1991,8 @@ public class Manager : MonoBehaviour{
         totaleggs++;
         if(totaleggs >= eggnext && eggnext != 0){
             StartCoroutine(HatInOut());
-            string temp = eggunlock.Substring(0, eggindex) + "2" + eggunlock.Substring(eggindex + 1);
-            eggunlock = temp;
-            string temper = eggselect.Substring(0, eggindex) + "1" + eggselect.Substring(eggindex + 1);
-            eggselect = temper;
+            eggunlock = eggunlock.Substring(0, eggindex) + "2" + eggunlock.Substring(eggindex + 1);
+            eggselect = eggselect.Substring(0, eggindex) + "1" + eggselect.Substring(eggindex + 1);
             eggindex++;
             if(eggindex <= eggmax - 1){
                 eggnext = egghatprices[eggindex];
@@ -2057,10 +2047,8 @@ public class Manager : MonoBehaviour{
         totalprunes++;
         if(totalprunes >= prunenext && prunenext != 0){
             StartCoroutine(HatInOut());
-            string temp = pruneunlock.Substring(0, pruneindex) + "2" + pruneunlock.Substring(pruneindex + 1);
-            pruneunlock = temp;
-            string temper = pruneselect.Substring(0, pruneindex) + "1" + pruneselect.Substring(pruneindex + 1);
-            pruneselect = temper;
+            pruneunlock = pruneunlock.Substring(0, pruneindex) + "2" + pruneunlock.Substring(pruneindex + 1);
+            pruneselect = pruneselect.Substring(0, pruneindex) + "1" + pruneselect.Substring(pruneindex + 1);
             pruneindex++;
             if(pruneindex <= prunemax - 1){
                 prunenext = prunehatprices[pruneindex];
@@ -2116,10 +2104,8 @@ public class Manager : MonoBehaviour{
         totalmushrooms++;
         if(totalmushrooms >= mushroomnext && mushroomnext != 0){
             StartCoroutine(HatInOut());
-            string temp = mushroomunlock.Substring(0, mushroomindex) + "2" + mushroomunlock.Substring(mushroomindex + 1);
-            mushroomunlock = temp;
-            string temper = mushroomselect.Substring(0, mushroomindex) + "1" + mushroomselect.Substring(mushroomindex + 1);
-            mushroomselect = temper;
+            mushroomunlock = mushroomunlock.Substring(0, mushroomindex) + "2" + mushroomunlock.Substring(mushroomindex + 1);
+            mushroomselect = mushroomselect.Substring(0, mushroomindex) + "1" + mushroomselect.Substring(mushroomindex + 1);
             mushroomindex++;
             if(mushroomindex <= mushroommax - 1){
                 mushroomnext = mushroomhatprices[mushroomindex];
@@ -2184,10 +2170,8 @@ public class Manager : MonoBehaviour{
         totalheight += turtleheight;
         if(totalheight >= heightnext && heightnext != 0){
             StartCoroutine(HatInOut());
-            string temp = heightunlock.Substring(0, heightindex) + "2" + heightunlock.Substring(heightindex + 1);
-            heightunlock = temp;
-            string temper = heightselect.Substring(0, heightindex) + "1" + heightselect.Substring(heightindex + 1);
-            heightselect = temper;
+            heightunlock = heightunlock.Substring(0, heightindex) + "2" + heightunlock.Substring(heightindex + 1);
+            heightselect = heightselect.Substring(0, heightindex) + "1" + heightselect.Substring(heightindex + 1);
             heightindex++;
             if(heightindex <= heightmax - 1){
                 heightnext = heighthatprices[heightindex];
@@ -2200,10 +2184,8 @@ public class Manager : MonoBehaviour{
         // SavePrefs. So daycount + 1 is the day just finished.
         if(daycount + 1 >= daynext && daynext != 0){
             StartCoroutine(HatInOut());
-            string temp = dayunlock.Substring(0, dayindex) + "2" + dayunlock.Substring(dayindex + 1);
-            dayunlock = temp;
-            string temper = dayselect.Substring(0, dayindex) + "1" + dayselect.Substring(dayindex + 1);
-            dayselect = temper;
+            dayunlock = dayunlock.Substring(0, dayindex) + "2" + dayunlock.Substring(dayindex + 1);
+            dayselect = dayselect.Substring(0, dayindex) + "1" + dayselect.Substring(dayindex + 1);
             dayindex++;
             if(dayindex <= daymax - 1){
                 daynext = dayhatprices[dayindex];
@@ -2224,10 +2206,8 @@ public class Manager : MonoBehaviour{
         totalheight += turtleheight;
         if(totalheight >= heightnext && heightnext != 0){
             StartCoroutine(HatInOut());
-            string temp = heightunlock.Substring(0, heightindex) + "2" + heightunlock.Substring(heightindex + 1);
-            heightunlock = temp;
-            string temper = heightselect.Substring(0, heightindex) + "1" + heightselect.Substring(heightindex + 1);
-            heightselect = temper;
+            heightunlock = heightunlock.Substring(0, heightindex) + "2" + heightunlock.Substring(heightindex + 1);
+            heightselect = heightselect.Substring(0, heightindex) + "1" + heightselect.Substring(heightindex + 1);
             heightindex++;
             if(heightindex <= heightmax - 1){
                 heightnext = heighthatprices[heightindex];
@@ -2238,10 +2218,8 @@ public class Manager : MonoBehaviour{
 
         if(daycount + 1 >= daynext && daynext != 0){
             StartCoroutine(HatInOut());
-            string temp = dayunlock.Substring(0, dayindex) + "2" + dayunlock.Substring(dayindex + 1);
-            dayunlock = temp;
-            string temper = dayselect.Substring(0, dayindex) + "1" + dayselect.Substring(dayindex + 1);
-            dayselect = temper;
+            dayunlock = dayunlock.Substring(0, dayindex) + "2" + dayunlock.Substring(dayindex + 1);
+            dayselect = dayselect.Substring(0, dayindex) + "1" + dayselect.Substring(dayindex + 1);
             dayindex++;
             if(dayindex <= daymax - 1){
                 daynext = dayhatprices[dayindex];
@@ -2550,10 +2528,8 @@ public class Manager : MonoBehaviour{
         // today is saved too.
         if(totalloot >= goldnext && goldnext != 0){
             StartCoroutine(HatInOut());
-            string temp = goldunlock.Substring(0, goldindex) + "2" + goldunlock.Substring(goldindex + 1);
-            goldunlock = temp;
-            string temper = goldselect.Substring(0, goldindex) + "1" + goldselect.Substring(goldindex + 1);
-            goldselect = temper;
+            goldunlock = goldunlock.Substring(0, goldindex) + "2" + goldunlock.Substring(goldindex + 1);
+            goldselect = goldselect.Substring(0, goldindex) + "1" + goldselect.Substring(goldindex + 1);
             goldindex++;
             if(goldindex <= goldmax - 1){
                 goldnext = goldhatprices[goldindex];

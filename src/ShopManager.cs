@@ -1360,10 +1360,8 @@ public class ShopManager : MonoBehaviour
 			StartCoroutine(BoardInOut());
 			// Rewrites the single character at upgradeindex: '2' in the unlock part marks the hat
 			// as newly unlocked (this drives the exclamation), and '1' in the select part.
-			string temp = upgradeunlock.Substring(0, upgradeindex) + "2" + upgradeunlock.Substring(upgradeindex+1);
-			upgradeunlock = temp;
-			string temp2 = upgradeselect.Substring(0, upgradeindex) + "1" + upgradeselect.Substring(upgradeindex+1);
-			upgradeselect = temp2;
+			upgradeunlock = upgradeunlock.Substring(0, upgradeindex) + "2" + upgradeunlock.Substring(upgradeindex+1);
+			upgradeselect = upgradeselect.Substring(0, upgradeindex) + "1" + upgradeselect.Substring(upgradeindex+1);
 			// Moves to the next hat's threshold. Indexes 0–3 are valid.
 			upgradeindex++;
 			// After the last hat, upgradenext becomes 0 so this block never fires again.
@@ -1845,11 +1843,9 @@ public class ShopManager : MonoBehaviour
 		PlayerPrefs.SetInt("shiplevel", shiplevel);
 		
 		//save hat values
-		string abc = beforeunlock + upgradeunlock + afterunlock;
-		PlayerPrefs.SetString("hatunlock", abc);
+		PlayerPrefs.SetString("hatunlock", beforeunlock + upgradeunlock + afterunlock);
 		PlayerPrefs.SetInt("totalupgrades", totalupgrades);
-		string def = beforeselect + upgradeselect + afterselect;
-		PlayerPrefs.SetString("hatselect", def);
+		PlayerPrefs.SetString("hatselect", beforeselect + upgradeselect + afterselect);
 		
 		
 		

@@ -113,11 +113,9 @@ public class TutorialManager : MonoBehaviour
 		// switched on when none exists, so music is not doubled.
 		SoundManager temp = (SoundManager)FindObjectOfType(typeof(SoundManager));
 
-		GameObject tempsound = temp == null ? null : temp.gameObject;
-
-		if (tempsound)
+		if (temp)
 		{
-			sound = tempsound;
+			sound = temp.gameObject;
 		}
 		else
 		{
@@ -589,8 +587,8 @@ public class TutorialManager : MonoBehaviour
 
 		// These three demo turtles come from outside the pool and do not count against
 		// turtlecount.
-		GameObject obj1 = (GameObject)Instantiate(green, new Vector3(0, 10, 0), Quaternion.identity);
-		GameObject obj2 = (GameObject)Instantiate(green, new Vector3(0, 11.5f, 0), rotate);
+		Instantiate(green, new Vector3(0, 10, 0), Quaternion.identity);
+		Instantiate(green, new Vector3(0, 11.5f, 0), rotate);
 		created = (GameObject)Instantiate(green, new Vector3(0, 13, 0), Quaternion.identity);
 
 		yield return new WaitForSeconds(1.5f);
