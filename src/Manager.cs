@@ -971,7 +971,7 @@ public class Manager : MonoBehaviour{
     void Update(){
 
         // Forces a garbage collection every 30 frames.
-        if(((Time.frameCount % 30) == 0)){
+        if(Time.frameCount % 30 == 0){
           System.GC.Collect();
         }
 
@@ -1067,7 +1067,7 @@ public class Manager : MonoBehaviour{
     }
 
     string GetName(){
-        return turtlenames[UnityEngine.Random.Range(0, turtlenames.Count)];
+        return turtlenames[Random.Range(0, turtlenames.Count)];
     }
 
 	string GenerateName(){
@@ -1145,7 +1145,7 @@ public class Manager : MonoBehaviour{
 	void SpawnBadLane(){
         // The base gap before the next hazard lane is 8 or 9 world units. The Get* pickers below
         // add more for denser lanes. Example: big bombs add 3, giving 11-12.
-        badspawncounter = UnityEngine.Random.Range(8, 10);
+        badspawncounter = Random.Range(8, 10);
         Vector3 spot = badportal.transform.position;
         spot.y = (int)spot.y;
         spot.z = 6f;
@@ -1382,7 +1382,7 @@ public class Manager : MonoBehaviour{
         // one unit below the camera.
         Vector3 target = created.transform.position;
         if(target.y >= (yourheight - 1f)){
-            float heightpos = UnityEngine.Random.Range(yourheight + 1f, yourheight + 3f);
+            float heightpos = Random.Range(yourheight + 1f, yourheight + 3f);
 
             // The plane enters from the side opposite the target turtle's x, so it flies across
             // toward it.
@@ -1397,7 +1397,7 @@ public class Manager : MonoBehaviour{
     }
 
     void SpawnGoodLane(){
-        goodspawncounter = UnityEngine.Random.Range(1, 2);
+        goodspawncounter = Random.Range(1, 2);
         if(good){
             GameObject lane = GetGood();
             if(lane != null){
@@ -1413,9 +1413,9 @@ public class Manager : MonoBehaviour{
         // The roll is an int 0-99 stored as a float. The bands are cumulative: prune, then egg,
         // turkey, mushroom, gold. A roll past their sum spawns nothing. Example: the default gold
         // chance of 5 with no other levels means 95% of rolls return null.
-        float rand = UnityEngine.Random.Range(0, 100);
+        float rand = Random.Range(0, 100);
         // Power-up arrays need at least 5 prefabs. Gold arrays use their own bound of 12.
-        int pick = UnityEngine.Random.Range(0, 5);
+        int pick = Random.Range(0, 5);
         if(rand < pruneprob){
             if(ipad){
                 return prunespad[pick];
@@ -1442,10 +1442,10 @@ public class Manager : MonoBehaviour{
             }else{ return mushrooms[pick]; }
         }else if(rand < (pruneprob + eggprob + turkeyprob + mushroomprob + goldprob)){
             if(ipad){
-                return goldspad[UnityEngine.Random.Range(0, 12)];
+                return goldspad[Random.Range(0, 12)];
             }else if(phonefive){
-                return goldsfive[UnityEngine.Random.Range(0, 12)];
-            }else{ return golds[UnityEngine.Random.Range(0, 12)]; }
+                return goldsfive[Random.Range(0, 12)];
+            }else{ return golds[Random.Range(0, 12)]; }
         }else{
             return null;
         }
@@ -1534,7 +1534,7 @@ public class Manager : MonoBehaviour{
     /// target.
     /// </summary>
     IEnumerator ShipBoostTurtlesOne(){
-        Vector3 shipposition = ship.gameObject.transform.position;
+        Vector3 shipposition = ship.transform.position;
         shipposition.y -= 3f;
         shipposition.z = 0f;
 
@@ -1577,7 +1577,7 @@ public class Manager : MonoBehaviour{
     /// Drops two turtles 1.5 units apart per tick. The second, higher one is kept as the target.
     /// </summary>
     IEnumerator ShipBoostTurtlesTwo(){
-        Vector3 shipposition = ship.gameObject.transform.position;
+        Vector3 shipposition = ship.transform.position;
         shipposition.y -= 4.5f;
         shipposition.z = 0f;
         GameObject temp = GetTurtlePool();
@@ -1625,7 +1625,7 @@ public class Manager : MonoBehaviour{
     /// Drops three turtles stacked 1.5 units apart per tick. The topmost is kept as the target.
     /// </summary>
     IEnumerator ShipBoostTurtlesThree(){
-        Vector3 shipposition = ship.gameObject.transform.position;
+        Vector3 shipposition = ship.transform.position;
         shipposition.y -= 6f;
         shipposition.z = 0f;
         GameObject temp = GetTurtlePool();
@@ -1789,10 +1789,10 @@ public class Manager : MonoBehaviour{
             recycle.SetActive(false);
             // World y is metres divided by 3. The princess and her drop appear 12.5 units above
             // the tower top.
-            princess.transform.position = new Vector3(0f, (turtleheight) / 3f + 12.5f, -1f);
-            GameObject.Instantiate(princessdrops[princesslevel], new Vector3(0f, (turtleheight) / 3f + 12.5f, 2.5f), Quaternion.identity);
+            princess.transform.position = new Vector3(0f, turtleheight / 3f + 12.5f, -1f);
+            GameObject.Instantiate(princessdrops[princesslevel], new Vector3(0f, turtleheight / 3f + 12.5f, 2.5f), Quaternion.identity);
 
-            LeanTween.moveY(gameObject, (princess.transform.position.y + 1f), 2f).setEase(LeanTweenType.easeInOutSine);
+            LeanTween.moveY(gameObject, princess.transform.position.y + 1f, 2f).setEase(LeanTweenType.easeInOutSine);
 
             yield return new WaitForSeconds(1f);
 
@@ -1800,7 +1800,7 @@ public class Manager : MonoBehaviour{
 
             yield return new WaitForSeconds(4f);
 
-            Vector3 shipvelocity = (Vector3)princess.rigidbody2D.velocity;
+            Vector3 shipvelocity = princess.rigidbody2D.velocity;
             shipvelocity.y += 2.5f;
             princess.rigidbody2D.velocity = shipvelocity;
 
@@ -1826,7 +1826,7 @@ public class Manager : MonoBehaviour{
             finalship.SetActive(true);
             finalship.transform.position = new Vector3(0f, 350f, -1f);
 
-            LeanTween.moveY(gameObject, (finalship.transform.position.y), 2.5f).setEase(LeanTweenType.easeInOutSine);
+            LeanTween.moveY(gameObject, finalship.transform.position.y, 2.5f).setEase(LeanTweenType.easeInOutSine);
 
             yield return new WaitForSeconds(1.5f);
 
@@ -2593,28 +2593,28 @@ public class Manager : MonoBehaviour{
 
             for(int i = 0; i < turtlemax; i++){
                 if(PlayerPrefs.GetInt(gcturtlenames[i]) == 0){
-                    float percentage = (float)totalturtles / (float)turtlehatprices[i];
+                    float percentage = (float)totalturtles / turtlehatprices[i];
                     ReportAchievementProgress(gcturtlenames[i], percentage);
                 }
             }
 
             for(int i = 0; i < casualtymax; i++){
                 if(PlayerPrefs.GetInt(gccasualtynames[i]) == 0){
-                    float percentage = (float)totalcasualties / (float)casualtyhatprices[i];
+                    float percentage = (float)totalcasualties / casualtyhatprices[i];
                     ReportAchievementProgress(gccasualtynames[i], percentage);
                 }
             }
 
             for(int i = 0; i < goldmax; i++){
                 if(PlayerPrefs.GetInt(gcgoldnames[i]) == 0){
-                    float percentage = (float)totalloot / (float)goldhatprices[i];
+                    float percentage = (float)totalloot / goldhatprices[i];
                     ReportAchievementProgress(gcgoldnames[i], percentage);
                 }
             }
 
             for(int i = 0; i < prunemax; i++){
                 if(PlayerPrefs.GetInt(gcprunenames[i]) == 0){
-                    float percentage = (float)totalprunes / (float)prunehatprices[i];
+                    float percentage = (float)totalprunes / prunehatprices[i];
                     ReportAchievementProgress(gcprunenames[i], percentage);
                 }
             }
@@ -2628,7 +2628,7 @@ public class Manager : MonoBehaviour{
 
             for(int i = 0; i < eggmax; i++){
                 if(PlayerPrefs.GetInt(gceggnames[i]) == 0){
-                    float percentage = (float)totaleggs / (float)egghatprices[i];
+                    float percentage = (float)totaleggs / egghatprices[i];
                     ReportAchievementProgress(gceggnames[i], percentage);
                 }
             }
@@ -2637,28 +2637,28 @@ public class Manager : MonoBehaviour{
                 if(PlayerPrefs.GetInt(gcdaynames[i]) == 0){
                     // Day progress uses the day just finished, matching the day-hat check in
                     // EndRound.
-                    float percentage = (float)(daycount + 1) / (float)dayhatprices[i];
+                    float percentage = (float)(daycount + 1) / dayhatprices[i];
                     ReportAchievementProgress(gcdaynames[i], percentage);
                 }
             }
 
             for(int i = 0; i < turkeymax; i++){
                 if(PlayerPrefs.GetInt(gcturkeynames[i]) == 0){
-                    float percentage = (float)totalturkeys / (float)turkeyhatprices[i];
+                    float percentage = (float)totalturkeys / turkeyhatprices[i];
                     ReportAchievementProgress(gcturkeynames[i], percentage);
                 }
             }
 
             for(int i = 0; i < mushroommax; i++){
                 if(PlayerPrefs.GetInt(gcmushroomnames[i]) == 0){
-                    float percentage = (float)totalmushrooms / (float)mushroomhatprices[i];
+                    float percentage = (float)totalmushrooms / mushroomhatprices[i];
                     ReportAchievementProgress(gcmushroomnames[i], percentage);
                 }
             }
 
             if(PlayerPrefs.GetInt("princess") == 0){
                 // There are five princess stages, so level 5 reports complete.
-                float percentage = (float)princesslevel / 5f;
+                float percentage = princesslevel / 5f;
                 ReportAchievementProgress("princess", percentage);
             }
         }

@@ -716,7 +716,7 @@ public class ShopManager : MonoBehaviour
 		}
 		else
 		{
-			goldcountlabel.text = "$" + (goldcount).ToString();
+			goldcountlabel.text = "$" + goldcount.ToString();
 		}		
 		
 		//turtle display
@@ -814,15 +814,15 @@ public class ShopManager : MonoBehaviour
 		}		
 		
 		//update sliders
-		turtleslider.value = (float)turtlelevel/(float)turtlemax;
-		goldslider.value = (float)goldlevel/(float)goldmax;
-		radarslider.value = (float)radarlevel/(float)radarmax;
-		tombslider.value = (float)tomblevel/(float)tombmax;
-		pruneslider.value = (float)prunelevel/(float)prunemax;
-		eggslider.value = (float)egglevel/(float)eggmax;
-		turkeyslider.value = (float)turkeylevel/(float)turkeymax;
-		mushroomslider.value = (float)mushroomlevel/(float)mushroommax;
-		shipslider.value = (float)shiplevel/(float)shipmax;
+		turtleslider.value = (float)turtlelevel/turtlemax;
+		goldslider.value = (float)goldlevel/goldmax;
+		radarslider.value = (float)radarlevel/radarmax;
+		tombslider.value = (float)tomblevel/tombmax;
+		pruneslider.value = (float)prunelevel/prunemax;
+		eggslider.value = (float)egglevel/eggmax;
+		turkeyslider.value = (float)turkeylevel/turkeymax;
+		mushroomslider.value = (float)mushroomlevel/mushroommax;
+		shipslider.value = (float)shiplevel/shipmax;
 		
 
 	}
@@ -1861,7 +1861,7 @@ public class ShopManager : MonoBehaviour
 				{
 					// Progress is the share of this hat's threshold reached. For example, 10
 					// upgrades toward the 15 threshold give 0.667, reported as 66.7.
-					float percent = (float)totalupgrades / (float)upgradehatprices[i];
+					float percent = (float)totalupgrades / upgradehatprices[i];
 					
 					if (percent >= 1f)
 					{

@@ -481,7 +481,7 @@ public class TutorialManager : MonoBehaviour
 
 		created = GetTurtlePool ();
 		// z cycles 0 to 4 so overlapping turtles sort consistently instead of flickering.
-		created.transform.position = new Vector3(temp.x, transform.position.y + spawnoffset, zdifferential*1);
+		created.transform.position = new Vector3(temp.x, transform.position.y + spawnoffset, zdifferential);
 		zdifferential++;
 
 		if (zdifferential >= 5)
