@@ -1073,10 +1073,10 @@ public class Manager : MonoBehaviour{
 	string GenerateName(){
         string s = GetName();
 
-        TextMesh mesh1 = whitenametext.GetComponent<TextMesh>();
-        mesh1.text = s;
-        TextMesh mesh2 = blacknametext.GetComponent<TextMesh>();
-        mesh2.text = s;
+        TextMesh whitemesh = whitenametext.GetComponent<TextMesh>();
+        whitemesh.text = s;
+        TextMesh blackmesh = blacknametext.GetComponent<TextMesh>();
+        blackmesh.text = s;
 
         whitenametext.transform.localScale = new Vector3(0f, 0f, 0f);
         LeanTween.scale(whitenametext, new Vector3(0.05f, 0.05f, 1f), 0.25f);
@@ -1375,24 +1375,24 @@ public class Manager : MonoBehaviour{
         // target changes every frame.
         if(shipboosting){ return; }
 
-        GameObject left;
+        GameObject deathplane;
 
-        float yourheight = transform.position.y;
+        float cameraheight = transform.position.y;
         // This depends on created being set. A plane only spawns if the last turtle is at or above
         // one unit below the camera.
         Vector3 target = created.transform.position;
-        if(target.y >= (yourheight - 1f)){
-            float heightpos = Random.Range(yourheight + 1f, yourheight + 3f);
+        if(target.y >= (cameraheight - 1f)){
+            float heightpos = Random.Range(cameraheight + 1f, cameraheight + 3f);
 
             // The plane enters from the side opposite the target turtle's x, so it flies across
             // toward it.
             if(target.x > 0f){
-                left = (GameObject)GameObject.Instantiate(leftdeathplane, new Vector3(-4f, heightpos, -1f), Quaternion.identity);
+                deathplane = (GameObject)GameObject.Instantiate(leftdeathplane, new Vector3(-4f, heightpos, -1f), Quaternion.identity);
             }else{
-                left = (GameObject)GameObject.Instantiate(rightdeathplane, new Vector3(4f, heightpos, -1f), Quaternion.identity);
+                deathplane = (GameObject)GameObject.Instantiate(rightdeathplane, new Vector3(4f, heightpos, -1f), Quaternion.identity);
             }
 
-            left.GetComponent<DeathPlane>().SetTargetTurtle(created);
+            deathplane.GetComponent<DeathPlane>().SetTargetTurtle(created);
         }
     }
 
@@ -2445,7 +2445,7 @@ public class Manager : MonoBehaviour{
         if(story == 0){
             doneshopbutton.SetActive(true);
             donenextbutton.SetActive(true);
-        if(newhat){
+            if(newhat){
                 doneexclamation.SetActive(true);
                 StartCoroutine(AnimateExclamation());
             }else if(cheapest != 0){

@@ -597,14 +597,14 @@ public class ShopManager : MonoBehaviour
 			PlayerPrefs.SetInt("addgoldshow", 0);
 			PlayerPrefs.SetInt("showplusgold", 1);
 			
-			int temp = PlayerPrefs.GetInt("addgoldbought");
-			goldcount = goldcount + addgoldamounts[temp];
-			plusgold = addgoldamounts[temp];
+			int bought = PlayerPrefs.GetInt("addgoldbought");
+			goldcount = goldcount + addgoldamounts[bought];
+			plusgold = addgoldamounts[bought];
 			
 			StartCoroutine(InAppInOut("+" + plusgold.ToString() + " Gold!"));
 			// The tier counter is advanced only after the gold is added. SaveStats(2) then writes
 			// goldcount at once, so the reward is not lost if the player quits.
-			PlayerPrefs.SetInt("addgoldbought", temp+1);
+			PlayerPrefs.SetInt("addgoldbought", bought+1);
 						
 			//save add gold data to disk
 			SaveStats(2);
@@ -1197,15 +1197,15 @@ public class ShopManager : MonoBehaviour
 
 	}
 	
-	IEnumerator StartBuyExclamation(GameObject temp)
+	IEnumerator StartBuyExclamation(GameObject button)
 	{
-		TweenScale.Begin(temp, 0.5f, new Vector3(1.1f, 1.1f, 0f));
+		TweenScale.Begin(button, 0.5f, new Vector3(1.1f, 1.1f, 0f));
 		yield return new WaitForSeconds(0.5f);
-		TweenScale.Begin(temp, 0.5f, new Vector3(1f, 1f, 0f));
+		TweenScale.Begin(button, 0.5f, new Vector3(1f, 1f, 0f));
 		yield return new WaitForSeconds(0.5f);
 		
 		// Keeps pulsing while the object exists, even after the button is hidden.
-		StartCoroutine(StartBuyExclamation(temp));
+		StartCoroutine(StartBuyExclamation(button));
 	}
 	
 	IEnumerator StartPlayExclamation()

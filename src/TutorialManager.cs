@@ -465,18 +465,18 @@ public class TutorialManager : MonoBehaviour
 			temp.x = spawnedge;
 		}
 
-		Quaternion tempvec = Quaternion.identity;
+		Quaternion rotate = Quaternion.identity;
 
 		// Half the drops tilt within ±30° of upright, half within ±30° of upside down.
 		float flip = Random.Range (0, 2);
 
 		if (flip < 1)
 		{
-			tempvec.eulerAngles = new Vector3(0, 0, Random.Range(-30.0f, 30.0f));
+			rotate.eulerAngles = new Vector3(0, 0, Random.Range(-30.0f, 30.0f));
 		}
 		else
 		{
-			tempvec.eulerAngles = new Vector3(0, 0, Random.Range(150.0f, 210.0f));
+			rotate.eulerAngles = new Vector3(0, 0, Random.Range(150.0f, 210.0f));
 		}
 
 		created = GetTurtlePool ();
@@ -503,17 +503,17 @@ public class TutorialManager : MonoBehaviour
 	/// Pulses the label forever by restarting itself; it ends only when the object is disabled or
 	/// the scene unloads.
 	/// </summary>
-	private IEnumerator Exclamation(GameObject temp)
+	private IEnumerator Exclamation(GameObject display)
 	{
-		TweenScale.Begin(temp, .5f, new Vector3(1.05f, 1.05f, 0.0f));
+		TweenScale.Begin(display, .5f, new Vector3(1.05f, 1.05f, 0.0f));
 
 		yield return new WaitForSeconds(.5f);
 
-		TweenScale.Begin(temp, .5f, new Vector3(1.0f, 1.0f, 0.0f));
+		TweenScale.Begin(display, .5f, new Vector3(1.0f, 1.0f, 0.0f));
 
 		yield return new WaitForSeconds(.5f);
 
-		StartCoroutine(Exclamation(temp));
+		StartCoroutine(Exclamation(display));
 	}
 
 	// Move the board in and then back out
@@ -917,8 +917,8 @@ public class TutorialManager : MonoBehaviour
 		PlayerPrefs.SetInt("showplusgold", 1);
 
 		// Bump the storylevel by one
-		int temp = PlayerPrefs.GetInt("storylevel");
-		PlayerPrefs.SetInt("storylevel", temp + 1);
+		int storylevel = PlayerPrefs.GetInt("storylevel");
+		PlayerPrefs.SetInt("storylevel", storylevel + 1);
 
 		// Go to the shop
 		CameraFade.StartAlphaFade(Color.black, false, .5f, 0, () => { Application.LoadLevel("Shop"); });
