@@ -1040,7 +1040,7 @@ public class Manager : MonoBehaviour{
         GameObject temp = (GameObject)GameObject.Instantiate(green, new Vector3(10f, 10f, 1f), Quaternion.identity);
         temp.SetActive(false);
         turtlepool[0] = temp;
-        for(int i = 1; i < 500; i++){
+        for(int i = 1; i < turtlepool.Length; i++){
             Quaternion down = Quaternion.identity;
             down.eulerAngles = new Vector3(0f, 0f, 180f);
 

@@ -408,7 +408,7 @@ public class TutorialManager : MonoBehaviour
 
 		turtlepool[0] = temp;
 
-		for (int i = 1; i < 35; ++i)
+		for (int i = 1; i < turtlepool.Length; ++i)
 		{
 			Quaternion temprot = Quaternion.identity;
 			temprot.eulerAngles = new Vector3(0, 0, 180);
