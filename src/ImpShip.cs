@@ -9,19 +9,19 @@ public class ImpShip : MonoBehaviour {
 	/// </summary>
 	public void PlayImpLevel (int level){
 		if (level == 0){
-			animate.animation.Play("imp_zero");
+			animate.Play("imp_zero");
 		}
 		else if (level == 1){
-			animate.animation.Play("imp_one");
+			animate.Play("imp_one");
 		}
 		else if (level == 2){
-			animate.animation.Play("imp_two");
+			animate.Play("imp_two");
 		}
 		else if (level == 3){
-			animate.animation.Play("imp_three");
+			animate.Play("imp_three");
 		}
 		else if (level == 4){
-			animate.animation.Play("imp_four");
+			animate.Play("imp_four");
 		}
 	}
 	

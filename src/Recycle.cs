@@ -35,7 +35,7 @@ public class Recycle : MonoBehaviour {
 			item.SetActive(false);
 		} else if (item.layer == 17) { // normal turtle in pooping turtle
 			// The collider sits two levels below the main creature object.
-			GameObject mainturtle = item.transform.parent.gameObject.transform.parent.gameObject;
+			GameObject mainturtle = item.transform.parent.parent.gameObject;
 
 			bool pooped = mainturtle.GetComponent<PoopTurtle>().pooped;
 			if (!pooped) {

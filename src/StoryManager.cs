@@ -211,7 +211,7 @@ public class StoryManager : MonoBehaviour
 
 	IEnumerator StorySceneTwo()
 	{
-		basicship.GetComponent<ImpShip>().animate.animation.Play("imp_grab");
+		basicship.GetComponent<ImpShip>().animate.Play("imp_grab");
 
 		gameObject.transform.position = new Vector3(0.0f, 16.5f, -10.0f);
 		yield return new WaitForSeconds(0.5f);
