@@ -30,7 +30,7 @@ public class SoundManager : MonoBehaviour
 	//plays background music
 	public void PlayBackgroundMusic(int which)
 	{
-		//a manager's Awake can call this before Start has read the setting
+		//the manager's Start can call this before this Start has read the setting
 		music = PlayerPrefs.GetInt("music");
 		if(music == 0)
 		{
